@@ -1,6 +1,7 @@
 namespace Ixlelin.UserPanel {
     using Dot.StreamObject; //Require Dot.StreamObject.dll
     using Ixlelin.Entity; //Require Ixlelin.Entity.dll
+    using Ixlelin.Entity.UWMS;
     using Ixlelin.Framework;
 
     using Ixlelin.Framework.Business; //Require Ixlelin.Framework.dll

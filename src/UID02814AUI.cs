@@ -55,6 +55,7 @@ namespace Ixlelin.UserPanel
 					_UID02814AV.ZZPanels["UID02814A", "lookup"]	= objWebLookup.Text;
 					_UID02814AV.ZZPanels["UID02814A", "column"]	= objWebLookup.Text;
 				}
+				_XEventArgs.Data[_UID02814AV.ZZPanels["UID02814A", "column"]] = _UID02814AV.ZZPanels["UID02814A", "lookup"];
 			}
 			else if ( cDefined_Code == "PICKUP" ) {
 				// PICKUP carries the chosen row's key as '|'-separated name=value pairs that are
