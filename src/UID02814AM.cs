@@ -591,6 +591,7 @@ Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
             objCondition.Equals("UDT_NO", _Entity.UDT_NO);
             // The update access condition limits the row lookup to documents this user may change.
             // A row outside that limit reads as not found.
+            _DataPermission.TABLE_NAME = "UDTHDTM";
             _DataPermission.UpdateCondition(objCondition);
             EntityObject oEntityObject = Trans.RetrieveEntity(objRetrieveEntity);
             if (oEntityObject != null)

@@ -64,12 +64,14 @@ public class WriteTests {
 	}
 
 	[Fact]
-	public void UpdateOfAPostedOrMissingDocumentChangesNothing() {
+	public void UpdateOfAPostedMissingOrForbiddenDocumentChangesNothing() {
 		Page.Reset();
 		Page objPage = Page.Open("ZZLiveBlock=DEMO&lnk_UDTHDTM_UDT_NO=UDT000000002").Post("RETRIEVE:ACTIVETAB", "UPDATE");
 		Assert.Equal(new[] { "UDT_NO Posted UDT000000002" }, objPage.Post("SAVE", "VIEW", "", "Txt_UDTHDTM_REFX_NO=X").Errors);
 		Assert.Equal(new[] { "UDT_NO DataNotFd NOPE" }, objPage.Post("SAVE", "VIEW", "", "Txt_UDTHDTM_UDT_NO=NOPE").Errors);
 		Assert.Equal("REF-002", Header("REFX_NO", "UDT000000002"));
+		Assert.Equal(new[] { "UDT_NO DataNotFd " }, objPage.Post("SAVE", "VIEW", "", "Txt_UDTHDTM_UDT_NO=UDB000000001", "Txt_UDTHDTM_COMP_CODE=C02", "Txt_UDTHDTM_ODTP_CODE=UDB").Errors);
+		Assert.Equal("REF-004", Header("REFX_NO", "UDB000000001"));
 	}
 
 	[Fact]
