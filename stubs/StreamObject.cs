@@ -164,11 +164,12 @@ namespace Dot.StreamObject
 				return objRows;
 			});
 		}
-		/// <summary>The query's columns in order, each with its output name and real table and column.</summary>
+		/// <summary>The query's columns in order, each with its output name and real table and column;
+		/// the statement is prepared, not run.</summary>
 		internal List<AttributeMapping> Mappings(String cSQL) {
 			return Command(cSQL, QueryParameters(cSQL), objCmd => {
 				List<AttributeMapping> objMappings = new List<AttributeMapping>();
-				using (SqliteDataReader objReader = objCmd.ExecuteReader())
+				using (SqliteDataReader objReader = objCmd.ExecuteReader(System.Data.CommandBehavior.SchemaOnly))
 					foreach (System.Data.DataRow objRow in objReader.GetSchemaTable().Rows)
 						objMappings.Add(new AttributeMapping { Name = Convert.ToString(objRow["ColumnName"]), TableName = Convert.ToString(objRow["BaseTableName"]), ColumnName = Convert.ToString(objRow["BaseColumnName"]) });
 				return objMappings;
