@@ -31,6 +31,18 @@ public class WriteTests {
 		Assert.Equal("4", Page.Scalar("SELECT LAST_NO FROM ZZHDKEYTM WHERE COMP_CODE = 'C01' AND ODTP_CODE = 'UDT'"));
 	}
 
+	[Fact]
+	public void CodesTypedInAnotherCaseAreStoredAsTheMasterTableHoldsThem() {
+		Page.Reset();
+		Page objPage = Page.Open("ZZLiveBlock=DEMO").Post("DEFAULT", "ADDNEW").Post("SAVE", "VIEW", "", "Txt_UDTHDTM_COMP_CODE=c02", "Txt_UDTHDTM_ODTP_CODE=udb", "Txt_UDTHDTM_REFX_NO=R-1");
+		Assert.Empty(objPage.Errors);
+		Assert.Equal("UDB000000002", objPage["Txt_UDTHDTM_UDT_NO"]);
+		Assert.Equal("C02", objPage["Txt_UDTHDTM_COMP_CODE"]);
+		Assert.Equal("UDB", objPage["Txt_UDTHDTM_ODTP_CODE"]);
+		Assert.Equal("C02|UDB", Header("COMP_CODE || '|' || ODTP_CODE", "UDB000000002"));
+		Assert.Equal("2", Page.Scalar("SELECT LAST_NO FROM ZZHDKEYTM WHERE COMP_CODE = 'C02' AND ODTP_CODE = 'UDB'"));
+	}
+
 	[Theory]
 	[InlineData("", "", "", "COMP_CODE DataMiss |ODTP_CODE DataMiss |REFX_NO DataMiss ")]
 	[InlineData("C09", "UDX", "R", "COMP_CODE DataNotFd C09|ODTP_CODE DataNotFd UDX")]
