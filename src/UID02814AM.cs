@@ -237,7 +237,7 @@ namespace Ixlelin.UserPanel {
             int TopRows = 0;
             QueryRows Rows = new QueryRows(Trans);
             Rows.CommandText = objZZQLite.SQLStatement;
-            Rows.Top = 10;
+            Rows.Top = objEventArgs.Top + 1;
             Rows.Open();
             //--------------------------------------------------------------------
             Wxf wxf = new Wxf();

@@ -50,10 +50,10 @@ namespace Ixlelin.UserPanel
 					}
 				}
 				else {
-					// With no column chosen, the lookup text is stored as the column value as
-					// well.
+					// With no column chosen, an empty column is stored, so a later ACTIVETAB
+					// restores no column choice.
 					_UID02814AV.ZZPanels["UID02814A", "lookup"]	= objWebLookup.Text;
-					_UID02814AV.ZZPanels["UID02814A", "column"]	= objWebLookup.Text;
+					_UID02814AV.ZZPanels["UID02814A", "column"]	= "";
 				}
 				_XEventArgs.Data[_UID02814AV.ZZPanels["UID02814A", "column"]] = _UID02814AV.ZZPanels["UID02814A", "lookup"];
 			}
@@ -158,8 +158,8 @@ namespace Ixlelin.UserPanel
 			// the view a record in its place.
 			if ( _UID02814AE.Exceptions.Count == 0 ) {
 				Trans.Commit();
-				// OnRetrieve sets the view's exceptions from the retrieve, but the line below this
-				// block overwrites them with the delete result.
+				// OnRetrieve sets the view's exceptions from the retrieve. The line below this block
+				// sets the delete result, the same entity, so they are still shown.
 				OnRetrieve("NEXT");
 				_UID02814AV.ZZVIEW_STATUS_CODE	=	_UID02814AV.ZZEventStatus;
 				_UID02814AV.ZZVIEW_STAGEU_CODE		=	_UID02814AV.ZZEventStage;
@@ -206,6 +206,7 @@ namespace Ixlelin.UserPanel
 			catch (Exception ex) {
 				// Other code and built-in .Net code can throw exceptions, so we
 				// trap those as a normal exception.
+				_UID02814AV.Exceptions.Add(new LogisticException("UID02814A", "SystemError", ex.Message));
 				ZZTrace.Error( ZFILE_NAME, ex );
 				try { Trans.RollBack(); } catch {}
 			}

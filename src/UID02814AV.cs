@@ -250,7 +250,7 @@ namespace Ixlelin.UserPanel
 			{
 				objWebOption.Add("ZZLOOKUP_ANY_COLUMN", _Captions.Caption(UID_CODE, "lbl_ZZLOOKUP_ANY_COLUMN"));
 				objWebOption.STATUS_CODE = "HIDDEN";
-				objWebOption.VIEW_STAGEU_CODE = "HIDDEN";
+				objWebOption.VIEW_STATUS_CODE = "HIDDEN";
 			}
 			// Option keys are table-qualified column names (UDTHDTM.x). Their captions reuse the
 			// same label ids as the form fields.

@@ -45,7 +45,6 @@ namespace Ixlelin.Framework.UI
 			Name = "Txt_Quick_Field";
 		}
 		public String VIEW_STATUS_CODE { get; set; }
-		public String VIEW_STAGEU_CODE { get; set; }
 		public void Add(String cKey, String cCaption) {
 			Items.Add(new KeyValuePair<String, String>(cKey, cCaption));
 		}

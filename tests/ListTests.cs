@@ -38,6 +38,10 @@ public class ListTests {
 		Assert.Equal("UDT_NO UDTHDTM.UDT_NO", objWxf.Columns[0].Name + " " + objWxf.Columns[0].TableName + "." + objWxf.Columns[0].ColumnName);
 		Page objPage = Page.Open("ZZLiveBlock=DEMO").Post("RETRIEVE:PICKUP", "VIEW", (String)objWxf.Rows[2]["PK_DATA"]);
 		Assert.Equal("UDT000000002", objPage["Txt_UDTHDTM_UDT_NO"]);
+		Assert.StartsWith("UID02814A SystemError ", Page.Open("ZZLiveBlock=DEMO").Post("RETRIEVE:PICKUP", "VIEW", "not*base64").Errors.Single());
+
+		Page.Sql("WITH RECURSIVE N(I) AS (SELECT 10 UNION ALL SELECT I + 1 FROM N WHERE I < 29) INSERT INTO UDTHDTM (UDT_NO) SELECT 'UDT0000000' || I FROM N");
+		Assert.Equal(16, Model("ADMIN").Search(new XEventArgs { Top = 15 }, new UID02814AE()).Wxf.Rows.Count);
 	}
 
 	[Fact]
