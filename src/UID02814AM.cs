@@ -311,15 +311,15 @@ namespace Ixlelin.UserPanel {
             objCondition = Criteria.NewCondition();
             // The ZZOrderByAsc setting decides which direction counts as forward. FIRST, NEXT and
             // the other modes follow it, while LAST and PREV reverse it.
-            bool AZX = _Setting.getBoolean("ZZOrderByAsc", "YES");
+            bool OrderByAsc = _Setting.getBoolean("ZZOrderByAsc", "YES");
 
             switch (objEventArgs.UDEF_CODE)
             {
                 case "FIRST":
-                    Criteria.OrderBy("UDT_NO", AZX);
+                    Criteria.OrderBy("UDT_NO", OrderByAsc);
                     break;
                 case "LAST":
-                    Criteria.OrderBy("UDT_NO", !AZX);
+                    Criteria.OrderBy("UDT_NO", !OrderByAsc);
                     break;
                 case "NEXT":
                     // An empty P_DATA means there is no paging marker yet, so the next record is
@@ -327,7 +327,7 @@ namespace Ixlelin.UserPanel {
                     // the starting point.
                     if (_Entity.P_DATA == "")
                     {
-                        if (AZX)
+                        if (OrderByAsc)
                         {
                             objCondition.GreaterThan("UDT_NO", _Entity.UDT_NO);
                         }
@@ -338,7 +338,7 @@ namespace Ixlelin.UserPanel {
                     }
                     else
                     {
-                        if (AZX)
+                        if (OrderByAsc)
                         {
                             objCondition.GreaterThan("UDT_NO", _Entity.P_DATA);
                         }
@@ -347,12 +347,12 @@ namespace Ixlelin.UserPanel {
                             objCondition.LessThan("UDT_NO", _Entity.P_DATA);
                         }
                     }
-                    Criteria.OrderBy("UDT_NO", AZX);
+                    Criteria.OrderBy("UDT_NO", OrderByAsc);
                     break;
                 case "PREV":
                     // PREV searches the other way from the configured sort order and sorts in
                     // reverse. The first row returned is therefore the nearest earlier document.
-                    if (AZX)
+                    if (OrderByAsc)
                     {
                         objCondition.LessThan("UDT_NO", _Entity.UDT_NO);
                     }
@@ -360,10 +360,10 @@ namespace Ixlelin.UserPanel {
                     {
                         objCondition.GreaterThan("UDT_NO", _Entity.UDT_NO);
                     }
-                    Criteria.OrderBy("UDT_NO", !AZX);
+                    Criteria.OrderBy("UDT_NO", !OrderByAsc);
                     break;
                 case "CANCEL":
-                    Criteria.OrderBy("UDT_NO", AZX);
+                    Criteria.OrderBy("UDT_NO", OrderByAsc);
                     break;
                 case "LOOKUP":
                     foreach (KeyValuePair<string, string> Pair in objEventArgs.Data)
@@ -380,21 +380,21 @@ namespace Ixlelin.UserPanel {
                             objCondition.Expression(Pair.Key, objEventArgs.Data[Pair.Key]);
                         }
                     }
-                    Criteria.OrderBy("UDT_NO", AZX);
+                    Criteria.OrderBy("UDT_NO", OrderByAsc);
                     break;
                 case "ACTIVETAB":
                     if (_Entity.UDT_NO != "")
                     {
                         objCondition.Equals("UDT_NO", _Entity.UDT_NO);
                     }
-                    Criteria.OrderBy("UDT_NO", AZX);
+                    Criteria.OrderBy("UDT_NO", OrderByAsc);
                     break;
                 default:
                     if (_Entity.UDT_NO != "")
                     {
                         objCondition.Equals("UDT_NO", _Entity.UDT_NO);
                     }
-                    Criteria.OrderBy("UDT_NO", AZX);
+                    Criteria.OrderBy("UDT_NO", OrderByAsc);
                     break;
             }
 
@@ -716,7 +716,7 @@ Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
         /// <summary>
         /// There are no custom actions, so the entity is returned unchanged.
         /// </summary>
-        public UID02814AE UserDefine(XEventArgs cMethod, UID02814AE _Entity)
+        public UID02814AE UserDefine(XEventArgs objEventArgs, UID02814AE _Entity)
         {
 
             return _Entity;
