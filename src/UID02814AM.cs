@@ -234,7 +234,6 @@ namespace Ixlelin.UserPanel {
             objZZQLite.Make();
 
             int rownum = 0;
-            int TopRows = 0;
             QueryRows Rows = new QueryRows(Trans);
             Rows.CommandText = objZZQLite.SQLStatement;
             Rows.Top = objEventArgs.Top + 1;
@@ -442,7 +441,7 @@ namespace Ixlelin.UserPanel {
                 // Only the first row is used. The sort order and the direction of the condition
                 // make it the target record for the chosen mode.
                 UDTHDTMEntity objHDEntity = objUDTHDTMs[0];
-Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
+                Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
                 
                 _Entity.UDT_NO               = objHDEntity.UDT_NO;
                 _Entity.COMP_CODE            = objHDEntity.COMP_CODE;
@@ -696,8 +695,7 @@ Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
 
                     for (int i = 0; i < objUDTDTMs.Count; i++)
                     {
-                        UDTDTLMEntity objDTEntity = (UDTDTLMEntity)objUDTDTMs[i];
-                        Trans.DeleteEntity(objDTEntity);
+                        Trans.DeleteEntity(objUDTDTMs[i]);
                     }
                 }
                 else

@@ -224,7 +224,6 @@ namespace Ixlelin.UserPanel
 		public override void OnInit( HttpContext objHttpContext ) {
 			_UID02814AV.OnInit( objHttpContext );
 			DbName		= _UID02814AV.DbName;
-			DbName		= _UID02814AV.DbName;
 			ZZEventArgs	= _UID02814AV.ZZEventArgs;
 			ZZVIEW_STATUS_CODE	= _UID02814AV.ZZVIEW_STATUS_CODE;
 			_UID02814AM.ZZLOGON_ID	= _UID02814AV.ZZLOGON_ID;

@@ -593,7 +593,6 @@ namespace Ixlelin.UserPanel
 			// is fixed to this screen's code.
 			objUDTHDTM_XUID_CODE.Text = UID_CODE;
 			oXForm.AuthObject(objUDTHDTM_XUID_CODE);
-			string strZZTemp = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
 
             // Dependencies are processed only after every form object, user-defined ones included,
             // has been added.
